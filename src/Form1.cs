@@ -23,6 +23,14 @@ namespace MathInputPanel
         InkML2ISF convertToInk;
         ISF2InkML convertToInkML;
 
+        public MathInputDumper()
+        {
+            ctrl = new MathInputControl();
+            ctrl.Insert += ctrl_Insert;
+            ctrl.Close += ctrl_Closed;
+            ctrl.Show();
+        }
+
 		private void SaveHTML(Stream s, string RecoResult)
 		{
 			string test;
