@@ -62,13 +62,13 @@ namespace MathInputPanel
 				// an error.
 				settings.DtdProcessing = DtdProcessing.Ignore;
 				settings.XmlResolver = null;
-				XPathDocument doc = new XPathDocument(XmlReader.Create(reader, settings));
+				XmlReader doc = XmlReader.Create(reader, settings);
 				XslCompiledTransform MyXslTransform = new XslCompiledTransform();
 				// The stylesheet path is relative, so it resolves against the current working
 				// directory; starting the tool elsewhere throws here and nothing reaches the
 				// clipboard.
 				MyXslTransform.Load("mmltex.xsl");
-				XmlTextWriter tw = new XmlTextWriter(writer);           // Create the XmlTextWriter.
+				XmlWriter tw = XmlWriter.Create(writer, MyXslTransform.OutputSettings);           // Create the XmlWriter.
 				MyXslTransform.Transform(doc, null, tw);        // Do the transform.
 				// Closing flushes the writer, so the converted notation is complete in the
 				// StringWriter before it is read.
