@@ -94,8 +94,7 @@ namespace MathInputPanel
 							string strfilename = SFD.FileName.ToLower();
 							string ext = Path.GetExtension(strfilename);
 
-							// Any other extension opens and closes the file without writing,
-							// leaving it empty.
+							// Any other extension is saved in the format of the chosen file type.
 							switch (ext)
 							{
 								case ".htm":
@@ -108,6 +107,13 @@ namespace MathInputPanel
 
 								case ".inkml":
 									SaveINKML(s, RecoResult);
+									break;
+
+								default:
+									if (SFD.FilterIndex == 2)
+										SaveINKML(s, RecoResult);
+									else
+										SaveHTML(s, RecoResult);
 									break;
 							}
 						}
@@ -128,6 +134,7 @@ namespace MathInputPanel
 			catch (System.Exception e)
 			{
 				Console.WriteLine("Exception: {0}", e.ToString());
+				MessageBox.Show(e.Message);
 			}
 
 			// The tool always closes after one insert, whether or not saving happened or

@@ -72,11 +72,11 @@ namespace MathInputPanel
         }
 
         [Fact]
-        public void InsertingNothingOpensNoDialogAndHidesThePanel()
+        public void InsertingNothingShowsTheErrorAndHidesThePanel()
         {
-            bool opened = false;
-            Form panel = Insert("", dialog => { opened = true; dialog.Close(); });
-            Assert.False(opened);
+            string buttons = null;
+            Form panel = Insert("", dialog => { buttons = string.Join(",", dialog.Controls.OfType<Button>().Select(b => b.Text)); dialog.Close(); });
+            Assert.Equal("OK", buttons);
             Assert.Equal("untouched", Clipboard.GetText());
             Assert.False(panel.Visible);
         }
