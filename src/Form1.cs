@@ -74,11 +74,11 @@ namespace MathInputPanel
 				// StringWriter before it is read.
 				tw.Close();
 
-				string xHTMLFragment = writer.ToString();
+				string latex = writer.ToString();
 
 				// The clipboard is filled before the save dialog opens, so cancelling the dialog
 				// still leaves the converted text available.
-				Clipboard.SetData(DataFormats.Text, xHTMLFragment);
+				Clipboard.SetData(DataFormats.Text, latex);
 
 				Stream s = null;
 				SaveFileDialog SFD = new SaveFileDialog();
