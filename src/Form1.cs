@@ -33,19 +33,17 @@ namespace MathInputPanel
 
 		private void SaveHTML(Stream s, string RecoResult)
 		{
-			string test;
+			string html;
 			// The dumb way...you know this is a savefileas thing so you know you have output and s!
-			test = "<HTML><HEAD></HEAD><BODY><P>" + RecoResult + "</P></BODY></HTML>";
-			byte[] b = new UTF8Encoding().GetBytes(test);
+			html = "<HTML><HEAD></HEAD><BODY><P>" + RecoResult + "</P></BODY></HTML>";
+			byte[] b = new UTF8Encoding().GetBytes(html);
 			s.Write(b, 0, b.Length);	
 		}
 
 		private void SaveINKML(Stream s, string RecoResult)
 		{
-			string test;
 			// The dumb way...you know this is a savefileas thing so you know you have output and s!
-			test = RecoResult;
-			byte[] b = new UTF8Encoding().GetBytes(test);
+			byte[] b = new UTF8Encoding().GetBytes(RecoResult);
 			s.Write(b, 0, b.Length);	
 		}
 
